@@ -1,7 +1,6 @@
 #region 引用命名空间
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using CreateBeamTag.View;
 using CreateBeamTag.ViewModel;
