@@ -90,7 +90,10 @@ public class ExternalCommand : ZHExternalCommand
                         TagMode tagMode = TagMode.TM_ADDBY_CATEGORY;
                         var tag = VersionDiffUtil.NewTag(doc, item.Id, rf, tagMode, tagOrientation, point);
                         tag.HasLeader = false;
-                        tag.LeaderEndCondition = LeaderEndCondition.Attached;
+                        if (tag.HasLeader)
+                        {
+                            tag.LeaderEndCondition = LeaderEndCondition.Attached;
+                        }
                         // If no tag type was found, symbol is null. This line then throws and the
                         // catch skips the beam.
                         tag.ChangeTypeId(symbol.Id);
@@ -136,7 +139,7 @@ public class ExternalCommand : ZHExternalCommand
     private FamilySymbol LoadFamily(Document doc)
     {
         FilteredElementCollector collector = new FilteredElementCollector(doc);
-        collector.OfCategory(BuiltInCategory.OST_StructuralFramingTags);
+        collector.OfCategory(BuiltInCategory.OST_StructuralFramingTags).OfClass(typeof(FamilySymbol));
 
         bool flag = true;
         foreach (FamilySymbol item in collector)
@@ -160,7 +163,7 @@ public class ExternalCommand : ZHExternalCommand
         }
 
         FilteredElementCollector collector1 = new FilteredElementCollector(doc);
-        collector1.OfCategory(BuiltInCategory.OST_StructuralFramingTags);
+        collector1.OfCategory(BuiltInCategory.OST_StructuralFramingTags).OfClass(typeof(FamilySymbol));
         foreach (FamilySymbol item in collector1)
         {
             if (item.Family.Name.Equals("CALVADOR-梁标注"))
