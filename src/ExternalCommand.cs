@@ -27,7 +27,6 @@ public class ExternalCommand : ZHExternalCommand
     {
         var uiDoc = data.UIDoc;
         var doc = uiDoc.Document;
-        var sel = uiDoc.Selection;
         // Only 3D views are refused. Other view types go on, and the refusal returns Succeeded so
         // Revit reports no failure.
         if (uiDoc.ActiveView is View3D)

@@ -241,12 +241,6 @@ namespace Autodesk.Revit.UI
     public class UIDocument(Autodesk.Revit.DB.Document document)
     {
         public Autodesk.Revit.DB.Document Document => document;
-        public Selection.Selection Selection { get; } = new Selection.Selection();
         public Autodesk.Revit.DB.View ActiveView => document.ActiveView;
     }
-}
-
-namespace Autodesk.Revit.UI.Selection
-{
-    public class Selection { }
 }
