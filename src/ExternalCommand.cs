@@ -35,13 +35,13 @@ public class ExternalCommand : ZHExternalCommand
             return Result.Succeeded;
         }
         CreateBeamTagViewModel tagViewModel = new CreateBeamTagViewModel();
-        CreateBeamTagWPF create = new CreateBeamTagWPF(data.PluginRibbonItem);
-        create.DataContext = tagViewModel;
-        tagViewModel.Window = create;
+        CreateBeamTagWPF window = new CreateBeamTagWPF(data.PluginRibbonItem);
+        window.DataContext = tagViewModel;
+        tagViewModel.Window = window;
         // ShowDialog returns either when the window closes or when PickBeam hides it. Only closing
         // sets IsClosed, so hiding means go ahead.
-        create.ShowDialog();
-        if (create.IsClosed == true)
+        window.ShowDialog();
+        if (window.IsClosed == true)
         {
             StopServer();
             return Result.Succeeded;
