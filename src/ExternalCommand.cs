@@ -51,7 +51,7 @@ public class ExternalCommand : ZHExternalCommand
         // This must run before the main transaction starts, because it may open its own LoadFamily
         // transaction.
         var symbol = LoadFamily(doc);
-        using Transaction transaction = new Transaction(doc, "CreateBeamTag");
+        using (Transaction transaction = new Transaction(doc, "CreateBeamTag"))
         {
             transaction.Start();
             foreach (var item in BeamCollector)
@@ -140,25 +140,20 @@ public class ExternalCommand : ZHExternalCommand
         FilteredElementCollector collector = new FilteredElementCollector(doc);
         collector.OfCategory(BuiltInCategory.OST_StructuralFramingTags).OfClass(typeof(FamilySymbol));
 
-        bool flag = true;
         foreach (FamilySymbol item in collector)
         {
             if (item.Family.Name.Equals("CALVADOR-梁标注"))
             {
-                flag = false;
                 return item;
             }
         }
 
-        if (flag == true)
+        string text = PathUtil.GetStaticResourcesDirectory("CreateBeamTag", "CALVADOR-梁标注.rfa");
+        using (Transaction transaction = new Transaction(doc, "LoadFamily"))
         {
-            string text = PathUtil.GetStaticResourcesDirectory("CreateBeamTag", "CALVADOR-梁标注.rfa");
-            using Transaction transaction = new Transaction(doc, "LoadFamily");
-            {
-                transaction.Start();
-                doc.LoadFamily(text);
-                transaction.Commit();
-            }
+            transaction.Start();
+            doc.LoadFamily(text);
+            transaction.Commit();
         }
 
         FilteredElementCollector collector1 = new FilteredElementCollector(doc);
@@ -167,7 +162,6 @@ public class ExternalCommand : ZHExternalCommand
         {
             if (item.Family.Name.Equals("CALVADOR-梁标注"))
             {
-                flag = false;
                 return item;
             }
         }
