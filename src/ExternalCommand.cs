@@ -106,7 +106,7 @@ public class ExternalCommand : ZHExternalCommand
             // hidden. A category the view refuses to change throws and is skipped.
             if (tagViewModel.IsVisible == true)
             {
-                foreach (Category item in (CategoryNameMap)doc.Settings.Categories)
+                foreach (Category item in doc.Settings.Categories)
                 {
                     try
                     {
@@ -181,9 +181,8 @@ public class ExternalCommand : ZHExternalCommand
             opt.DetailLevel = ViewDetailLevel.Fine;
             foreach (var geometryObject in ele.get_Geometry(opt))
             {
-                if (geometryObject is Solid)
+                if (geometryObject is Solid s)
                 {
-                    Solid s = geometryObject as Solid;
                     // Skips solids whose volume is near zero.
                     if (s.Volume > 1E-6)
                     {
@@ -196,18 +195,17 @@ public class ExternalCommand : ZHExternalCommand
                         }
                     }
                 }
-                else if (geometryObject is GeometryInstance)
+                else if (geometryObject is GeometryInstance instance)
                 {
                     // GetInstanceGeometry yields geometry in model coordinates, so these Z values
                     // compare with the direct solids.
-                    foreach (var geometryObjectInstance in (geometryObject as GeometryInstance).GetInstanceGeometry())
+                    foreach (var geometryObjectInstance in instance.GetInstanceGeometry())
                     {
-                        if (geometryObjectInstance is Solid)
+                        if (geometryObjectInstance is Solid instanceSolid)
                         {
-                            Solid s = geometryObjectInstance as Solid;
-                            if (s.Volume > 1E-6)
+                            if (instanceSolid.Volume > 1E-6)
                             {
-                                foreach (var item in s.Edges)
+                                foreach (var item in instanceSolid.Edges)
                                 {
                                     foreach (var ptItem in (item as Edge).Tessellate())
                                     {
